@@ -1,0 +1,8 @@
+namespace BurnMedia
+{
+    public class Permission
+    {
+        public int RoleIdd { get; set; }
+        public string Modalities { get; set; }
+    }
+}
