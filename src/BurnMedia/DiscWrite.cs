@@ -43,7 +43,7 @@ namespace BurnMedia
         private static extern void SHCreateStreamOnFile(
             String fileName,
             UInt32 mode,
-            ref System.Runtime.InteropServices.ComTypes.IStream stream);
+            [In, Out] ref System.Runtime.InteropServices.ComTypes.IStream stream);
         #endregion
         private bool AlwaysUseUDF = false;
         private bool IncludeJoliet = false;

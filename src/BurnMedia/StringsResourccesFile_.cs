@@ -1,4 +1,4 @@
-namespace BurnMedia {
+namespace StringsResourccesFile {
     /// <summary>
     /// Generated from the .resx file, so hand edits here are lost whenever the designer regenerates
     /// it; change the .resx instead.
@@ -6,14 +6,14 @@ namespace BurnMedia {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class StringsResourccesFile_ {
+    internal class StringsResourccesFile {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
         private static global::System.Globalization.CultureInfo resourceCulture;
         
         [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal StringsResourccesFile_() {
+        internal StringsResourccesFile() {
         }
         
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
@@ -25,7 +25,7 @@ namespace BurnMedia {
                     // The base name must match the embedded resource name, including this
                     // spelling. Renaming the class or namespace without the resource makes the
                     // first lookup throw MissingManifestResourceException.
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("BurnMedia.StringsResourccesFile_", typeof(StringsResourccesFile_).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("StringsResourccesFile.StringsResourccesFile", typeof(StringsResourccesFile).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
