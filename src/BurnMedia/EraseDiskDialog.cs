@@ -139,7 +139,8 @@ namespace BurnMedia
             // The file must already contain main/settings; otherwise this is null and the first
             // AppendChild throws.
             XmlNode nodemain = doc.SelectSingleNode("main/settings");
-            
+            // Drops the choices of an earlier erase: XMLDiscEraser reads the first DriveLetter.
+            nodemain.RemoveAll();
             //Driver letter
             XmlElement xmlNodeDrive = doc.CreateElement("DriveLetter");
             xmlNodeDrive.InnerText = sDriveLetter;

@@ -71,14 +71,17 @@ namespace IMAPI2.Interop
             return drives;
         }
 
+        /// <summary>The drive when it holds a disc; else the COMException of an empty drive.</summary>
+        public StandInDrive WithMedia()
+        {
+            if (Media == null)
+                throw new COMException("There is no media in the drive " + Letter + ":", NoMedia);
+            return this;
+        }
+
         public IMAPI_MEDIA_PHYSICAL_TYPE CurrentMedia
         {
-            get
-            {
-                if (Media == null)
-                    throw new COMException("There is no media in the drive " + Letter + ":", NoMedia);
-                return Media.Value;
-            }
+            get { return WithMedia().Media.Value; }
         }
 
         public bool IsBlank

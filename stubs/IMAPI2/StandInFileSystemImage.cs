@@ -180,11 +180,14 @@ namespace IMAPI2.Interop
             IntPtr read = Marshal.AllocHGlobal(sizeof(int));
             try
             {
-                for (int count = 1; count > 0; bytes.Write(buffer, 0, count))
+                int count;
+                do
                 {
                     fileData.Read(buffer, buffer.Length, read);
                     count = Marshal.ReadInt32(read);
+                    bytes.Write(buffer, 0, count);
                 }
+                while (count > 0);
             }
             finally
             {

@@ -45,27 +45,26 @@ namespace IMAPI2.Interop
 
         public bool MediaHeuristicallyBlank
         {
-            get { return Drive.CurrentMedia >= 0 && Drive.IsBlank; }
+            get { return Drive.WithMedia().IsBlank; }
         }
 
         public object[] SupportedWriteSpeeds
         {
             get
             {
-                IMAPI_MEDIA_PHYSICAL_TYPE media = Drive.CurrentMedia;
-                return Array.ConvertAll(Drive.Speeds, speed => (object)speed);
+                return Array.ConvertAll(Drive.WithMedia().Speeds, speed => (object)speed);
             }
         }
 
         /// <summary>The stand-in's multisession interface is the path of the disc file.</summary>
         public object[] MultisessionInterfaces
         {
-            get { return Drive.CurrentMedia >= 0 ? new object[] { Drive.DiscPath } : null; }
+            get { return new object[] { Drive.WithMedia().DiscPath }; }
         }
 
         public void SetWriteSpeed(int requestedSectorsPerSecond, bool rotationTypeIsPureCAV)
         {
-            IMAPI_MEDIA_PHYSICAL_TYPE media = Drive.CurrentMedia;
+            Drive.WithMedia();
         }
 
         /// <summary>
@@ -73,8 +72,7 @@ namespace IMAPI2.Interop
         /// </summary>
         public void Write(IStream data)
         {
-            StandInDrive drive = Drive;
-            IMAPI_MEDIA_PHYSICAL_TYPE media = drive.CurrentMedia;
+            StandInDrive drive = Drive.WithMedia();
             STATSTG stat;
             data.Stat(out stat, 1);
             int sectors = (int)((stat.cbSize + 2047) / 2048);
@@ -157,12 +155,11 @@ namespace IMAPI2.Interop
         public string ClientName { get; set; }
         public bool FullErase { get; set; }
 
-        /// <summary>Empties the disc file: one second for a quick erase, three for a full one.</summary>
+        /// <summary>Empties the disc file: two seconds for a quick erase, four for a full one.</summary>
         public void EraseMedia()
         {
-            StandInDrive drive = StandInDrive.Of(Recorder);
-            IMAPI_MEDIA_PHYSICAL_TYPE media = drive.CurrentMedia;
-            int total = FullErase ? 3 : 1;
+            StandInDrive drive = StandInDrive.Of(Recorder).WithMedia();
+            int total = FullErase ? 4 : 2;
             for (int elapsed = 0; elapsed < total; elapsed++)
             {
                 Update?.Invoke(this, elapsed, total);
