@@ -68,7 +68,8 @@ namespace IMAPI2.Interop
         }
 
         /// <summary>
-        /// Copies the stream into the disc file in about ten steps, raising Update after each.
+        /// Copies the stream into the disc file in about ten steps (of 4 MB at most), raising Update
+        /// after each.
         /// </summary>
         public void Write(IStream data)
         {
@@ -76,7 +77,7 @@ namespace IMAPI2.Interop
             STATSTG stat;
             data.Stat(out stat, 1);
             int sectors = (int)((stat.cbSize + 2047) / 2048);
-            byte[] buffer = new byte[Math.Max(1, (sectors + 9) / 10) * 2048];
+            byte[] buffer = new byte[Math.Min(2048, Math.Max(1, (sectors + 9) / 10)) * 2048];
             IntPtr read = Marshal.AllocHGlobal(sizeof(int));
             DateTime start = DateTime.Now;
             try
