@@ -24,19 +24,23 @@ namespace BurnMedia.Tests
             return WriteFile("job.xml", xml + "</items></main>");
         }
 
-        /// <summary>Runs the job and returns the first completion code, as the program exits on it.</summary>
-        private XmlDocument Burn(string job, bool iso = false, DialogResult answer = DialogResult.OK)
+        /// <summary>
+        /// Runs the job and writes its output from the first completion code, as the program exits on it;
+        /// returns once the burn has reported <paramref name="calls"/> codes, so that nothing of it runs on.
+        /// </summary>
+        private XmlDocument Burn(string job, bool iso = false, DialogResult answer = DialogResult.OK, int calls = 1)
         {
-            ManualResetEvent done = new ManualResetEvent(false);
+            CountdownEvent done = new CountdownEvent(calls);
             XMLDataBurner burner = null;
             burner = new XMLDataBurner(job, (percent, text) => { }, code =>
             {
-                if (!done.WaitOne(0))
+                if (done.CurrentCount == calls)
                     burner.WriteXML(job, code);
-                done.Set();
+                if (!done.IsSet)
+                    done.Signal();
             }, message => { questions.Add(message); return answer; }, iso);
             Assert.True(burner.burn());
-            Assert.True(done.WaitOne(30000));
+            Assert.True(done.Wait(30000));
             XmlDocument output = new XmlDocument();
             output.Load(job + ".output");
             return output;
@@ -120,7 +124,8 @@ namespace BurnMedia.Tests
             File.WriteAllBytes(DiscE, new byte[4096]);
             string job = Job(true, false, WriteFile("new.txt", "new"), "new.txt");
 
-            XmlDocument declined = Burn(job, false, DialogResult.Cancel);
+            // Declining reports 9 twice and then the worker's -1.
+            XmlDocument declined = Burn(job, false, DialogResult.Cancel, 3);
             Assert.Equal("9", declined.SelectSingleNode("main/Settings/ExtendedError").InnerText);
             Assert.Equal(new byte[4096], File.ReadAllBytes(DiscE));
 
