@@ -31,7 +31,7 @@ namespace BurnMedia
         #region IStream Stuff
         private const uint FILE_ATTRIBUTE_NORMAL = 0x00000080;
         private const uint STGM_DELETEONRELEASE = 0x04000000;
-        private const uint STGM_SHARE_DENY_WRITE = 0x00000020;
+        internal const uint STGM_SHARE_DENY_WRITE = 0x00000020;
         private const uint STGM_SHARE_DENY_NONE = 0x00000040;
         private const uint STGM_READ = 0x00000000;
 
@@ -40,7 +40,7 @@ namespace BurnMedia
         /// cannot be opened surfaces as an exception rather than a null stream.
         /// </summary>
         [DllImport("shlwapi.dll", EntryPoint = "SHCreateStreamOnFileW", ExactSpelling = true, CharSet = CharSet.Unicode, PreserveSig = false)]
-        private static extern void SHCreateStreamOnFile(
+        internal static extern void SHCreateStreamOnFile(
             String fileName,
             UInt32 mode,
             [In, Out] ref System.Runtime.InteropServices.ComTypes.IStream stream);

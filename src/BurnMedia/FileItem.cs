@@ -13,14 +13,7 @@ namespace BurnMedia
     /// </summary>
     class FileItem : IMediaItem
     {
-        private const uint STGM_SHARE_DENY_WRITE = 0x00000020;
         private readonly string destination;
-
-        [DllImport("shlwapi.dll", EntryPoint = "SHCreateStreamOnFileW", ExactSpelling = true, CharSet = CharSet.Unicode, PreserveSig = false)]
-        private static extern void SHCreateStreamOnFile(
-            String fileName,
-            UInt32 mode,
-            [In, Out] ref System.Runtime.InteropServices.ComTypes.IStream stream);
 
         public FileItem(string path, string destination)
         {
@@ -102,9 +95,8 @@ namespace BurnMedia
         private static void AddFile(IFsiDirectoryItem rootItem, string source, string target)
         {
             System.Runtime.InteropServices.ComTypes.IStream stream = null;
-            SHCreateStreamOnFile(source, STGM_SHARE_DENY_WRITE, ref stream);
-            if (stream == null)
-                throw new FileNotFoundException("The file can't be opened", source);
+            // Throws when the file can't be opened.
+            DiscWrite.SHCreateStreamOnFile(source, DiscWrite.STGM_SHARE_DENY_WRITE, ref stream);
             rootItem.AddFile(target, stream);
         }
     }
