@@ -187,7 +187,7 @@ namespace BurnMedia
         public bool burn()
         {
             if (!inited)
-                return !inited;
+                return inited;
             else
             {
                 _diskWrite.setUpdateFunction(_updateFunction);

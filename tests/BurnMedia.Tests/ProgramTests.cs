@@ -34,6 +34,18 @@ namespace BurnMedia.Tests
         }
 
         [Fact]
+        public void UnreadableBurnJobEndsWithItsError()
+        {
+            string job = WriteFile("job.xml", "<main><settings><FinalizeDisc>false</FinalizeDisc><ImportSessions>false</ImportSessions>"
+                + "<AlwaysUseUDF>true</AlwaysUseUDF><IncludeJoliet>false</IncludeJoliet><Speed_kbs>8X</Speed_kbs><Erase>false</Erase>"
+                + "<DriveLetter></DriveLetter><Eject>false</Eject><DiscLabel>TEST</DiscLabel><Verify>false</Verify></settings><items/></main>");
+
+            Run("-b \"" + job + "\"");
+
+            Assert.Equal("<ListOfErrors><Error>INVALID_XML_DATA_FILE</Error></ListOfErrors>", File.ReadAllText(Path.Combine(ProgramFolder, "Errors.output.xml")));
+        }
+
+        [Fact]
         public void MissingArgumentIsLogged()
         {
             string log = Path.Combine(ProgramFolder, "ErrorLog.txt");
