@@ -58,7 +58,17 @@ namespace IMAPI2.Interop
 
                     // The table is keyed by the handler delegate, so adding an equal delegate
                     // twice makes Hashtable.Add throw ArgumentException.
-                    m_aEventSinkHelpers.Add(eventSink.UpdateDelegate, eventSink);
+                    try
+                    {
+                        m_aEventSinkHelpers.Add(eventSink.UpdateDelegate, eventSink);
+                    }
+                    catch (ArgumentException)
+                    {
+                        // The sink just advised is not in the table, so nothing else would
+                        // unadvise it.
+                        m_connectionPoint.Unadvise(cookie);
+                        throw;
+                    }
                 }
             }
             remove

@@ -58,7 +58,17 @@ namespace IMAPI2.Interop
 
                     // Equal delegates map to the same key, so subscribing the same handler twice
                     // throws from Hashtable.Add.
-                    m_aEventSinkHelpers.Add(eventSink.UpdateDelegate, eventSink);
+                    try
+                    {
+                        m_aEventSinkHelpers.Add(eventSink.UpdateDelegate, eventSink);
+                    }
+                    catch (ArgumentException)
+                    {
+                        // The sink just advised is not in the table, so nothing else would
+                        // unadvise it.
+                        m_connectionPoint.Unadvise(cookie);
+                        throw;
+                    }
                 }
             }
             remove
