@@ -4,9 +4,10 @@ namespace BurnMedia
 {
     /// <summary>
     /// What the burn worker hands to its progress handler: the recorder it burns on, the task and
-    /// status message, and the figures of the last IDiscFormat2DataEventArgs.
+    /// status message, and the figures of the last IDiscFormat2DataEventArgs. A struct, so that
+    /// each report hands over a copy that the worker does not change while the UI reads it.
     /// </summary>
-    class BurnData
+    struct BurnData
     {
         public string uniqueRecorderId;
         public string statusMessage;

@@ -217,6 +217,7 @@ namespace BurnMedia
                     }
                     EnumCont.ologger.LogToFile("MediaDrive --- runWrite Current FileSystem : " + fileSystemImage.FileSystemsToCreate.ToString() + 
                         " --- UDF Vesrion :::" + fileSystemImage.UDFRevision.ToString());
+                    Marshal.ReleaseComObject(fileSystemImage);
                     object[] multisessionInterfaces = null;
                     try
                     {
@@ -233,13 +234,11 @@ namespace BurnMedia
                         EnumCont.Errors.Add(EnumCont.ErrorType.MULTI_SESSION_INIT_ERROR);
                     }
                     IStream dataStream;
-                    // On failure, code 9 goes to AfterComplete here, and the finally block below
-                    // reports e.Result as well.
+                    // On failure, code 9 is the result that the finally block below reports.
                     if(!CreateMediaFileSystem(discRecorder, multisessionInterfaces, out dataStream))
                     {
-                        e.Result = -1;
+                        e.Result = 9;
                         EnumCont.Errors.Add(EnumCont.ErrorType.MULTI_SESSION_ERROR);
-                        AfterComplete.Invoke(9);
                         return;
                     }
                     // A null stream ends the loop without writing.
@@ -307,7 +306,8 @@ namespace BurnMedia
                 finally
                 {
                     // Runs on every exit from the try, including continue and return, so the COM
-                    // objects are released before the next pass.
+                    // objects are released before the next pass. A continue has no result yet, so
+                    // AfterComplete is called only once a pass has one.
                     if (discRecorder != null)
                     {
                         Marshal.ReleaseComObject(discRecorder);
@@ -319,7 +319,8 @@ namespace BurnMedia
                     try
                     {
                         // This is called on the worker thread, not the UI thread.
-                        AfterComplete.Invoke(int.Parse(e.Result.ToString()));
+                        if (e.Result != null)
+                            AfterComplete.Invoke(int.Parse(e.Result.ToString()));
                     }
                     catch (Exception Ex)
                     {
@@ -333,7 +334,7 @@ namespace BurnMedia
         /// <summary>
         /// Returns false on cancellation, on a COM error, or when the user declines the format
         /// offered after a failed import. In ISO mode, the first item whose file opens becomes the
-        /// stream, and later items are ignored.
+        /// stream, and later items are ignored; false when none opens.
         /// </summary>
         private bool CreateMediaFileSystem(IDiscRecorder2 discRecorder, object[] multisessionInterfaces, out IStream dataStream)
         {
@@ -360,9 +361,8 @@ namespace BurnMedia
                     {
                         EnumCont.ologger.LogToFile("DiscWrite --- runWrite (Import multisessionInterfaces) Ex.Message :" + Ex.Message +
                             "\nStack strace" + Ex.StackTrace + "\n\t---\n");
-                        // OK formats the disc, and on success its callback restarts the whole burn
-                        // through runAsicWrite. Clearing _isBurning first keeps the guard there
-                        // from blocking that restart.
+                        // OK erases the disc here, on this thread (vFormatWhileBurn calls no
+                        // callback), and the items then go into an image for the blank disc.
                         if (ShowErrorMessageEvent.Invoke(StringsResourccesFile.StringsResourccesFile.ConfirmFormatWhileBurningMessage)
                             == DialogResult.OK)
                         {
@@ -394,10 +394,9 @@ namespace BurnMedia
                         }
                         else
                         {
-                            // Declining abandons this burn: code 9 is reported and no stream is
-                            // returned.
+                            // Declining abandons this burn: no stream is returned, and runWrite
+                            // reports code 9.
                             EnumCont.Errors.Add(EnumCont.ErrorType.MULTI_SESSION_ERROR);
-                            AfterComplete.Invoke(9);
                             dataStream = null;
                             return false;
                         }
@@ -423,7 +422,9 @@ namespace BurnMedia
                     {
                         System.Runtime.InteropServices.ComTypes.IStream istream = null;
                         // STGM_READ is zero, so the mode is read access with other writers denied.
-                        SHCreateStreamOnFile(item.Path, STGM_SHARE_DENY_WRITE, ref istream);
+                        // A file that cannot be opened is logged, and the next item is tried.
+                        try { SHCreateStreamOnFile(item.Path, STGM_SHARE_DENY_WRITE, ref istream); }
+                        catch (Exception Ex) { EnumCont.ologger.LogToFile("DiscWrite --- CreateMediaFileSystem Ex.Message :" + Ex.Message + "\nStack strace" + Ex.StackTrace + "\n\t---\n"); }
                         if (istream != null)
                         {
                             // Returning from inside the try still runs the finally block, which
@@ -434,7 +435,8 @@ namespace BurnMedia
                     }
                 }
                 fileSystemImage.Update -= this.fileSystemImage_Update;
-                if (backgroundWorker.CancellationPending)
+                // In ISO mode, getting here means that no image file opened: nothing is burned.
+                if (backgroundWorker.CancellationPending || _bIsIso)
                 {
                     dataStream = null;
                     return false;

@@ -70,6 +70,7 @@ namespace BurnMedia
                     lblProgresStatus.Text = string.Empty;
                     btnErase.Enabled = true;
                 }
+                formatComplete.Dispose();
             }
             else
             {

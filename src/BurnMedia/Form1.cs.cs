@@ -168,7 +168,8 @@ namespace BurnMedia
         /// <summary>
         /// Runs from the constructor. Every mode except a started burn ends the process with exit
         /// code 0, so callers learn of failures only from Errors.output.xml. A missing args[0] or
-        /// args[1] throws and is recorded as INVALID_SENT_ARGS.
+        /// args[1] throws and is recorded as INVALID_SENT_ARGS. A job file that does not exist is
+        /// recorded as INPUT_XML_FILE_ERROR.
         /// </summary>
         private void checkArgs(string[] args)
         {
@@ -192,6 +193,7 @@ namespace BurnMedia
                         }
                         else
                         {
+                            EnumCont.Errors.Add(EnumCont.ErrorType.INPUT_XML_FILE_ERROR);
                             messageErrors();
                             Environment.Exit(0);
                         }
@@ -211,6 +213,7 @@ namespace BurnMedia
                         }
                         else
                         {
+                            EnumCont.Errors.Add(EnumCont.ErrorType.INPUT_XML_FILE_ERROR);
                             messageErrors();
                             Environment.Exit(0);
                         }
@@ -225,10 +228,10 @@ namespace BurnMedia
                         break;
 
                     case "-dinfo":
-                        // A missing input file adds no error of its own; only the current error
-                        // list is written.
                         if (File.Exists(args[1]))
                             GetdiscInfo(args[1]);
+                        else
+                            EnumCont.Errors.Add(EnumCont.ErrorType.INPUT_XML_FILE_ERROR);
                         messageErrors();
                         Environment.Exit(0);
                         break;
@@ -236,6 +239,8 @@ namespace BurnMedia
                     case "-gSpeed":
                         if (File.Exists(args[1]))
                             GetDrivers(args[1]);
+                        else
+                            EnumCont.Errors.Add(EnumCont.ErrorType.INPUT_XML_FILE_ERROR);
                         messageErrors();
                         Environment.Exit(0);
                         break;
@@ -244,15 +249,19 @@ namespace BurnMedia
                         EnumCont.Errors.Add(EnumCont.ErrorType.INVALID_SENT_ARGS);
                         break;
                 }
-                // Any error recorded so far, including the one from the default case, ends the
-                // process here.
+                // Any error recorded so far, including the one from the default case, is written
+                // and ends the process here.
                 if (EnumCont.Errors.Count > 0)
+                {
+                    messageErrors();
                     Environment.Exit(0);
+                }
             }
             catch (Exception ex)
             {
                 EnumCont.ologger.LogToFile("BurnMediacs --- checkArgs Ex.Message :" + ex.Message + "\nStack strace" + ex.StackTrace + "\n\t---\n", GenieLog.LogActionStatus.FAIL, GenieLog.LogActionType.ERROR);
                 EnumCont.Errors.Add(EnumCont.ErrorType.INVALID_SENT_ARGS);
+                messageErrors();
                 Environment.Exit(0);
             }
 

@@ -117,7 +117,8 @@ namespace BurnMedia
                     discRecorder = new imapi_msftdiscrecorder2cls();
                     discRecorder.InitializeDiscRecorder(uniqueRecorderId);
                     // Only the first volume path of each recorder is listed. This is the same key
-                    // GetDiskObject matches on.
+                    // GetDiskObject matches on. A recorder with no volume path is passed over.
+                    if (discRecorder.VolumePathNames.Length == 0) continue;
                     DevicesID.Add(discRecorder.VolumePathNames[0].ToString());
                 }
                 return DevicesID.ToArray();
@@ -154,7 +155,9 @@ namespace BurnMedia
                     discRecorder = new imapi_msftdiscrecorder2cls();
                     discRecorder.InitializeDiscRecorder(uniqueRecorderId);
                     // Each entry is "volume#product#recorderId#vendor#", with a trailing '#'.
-                    // Splitting on '#' therefore yields an empty last element.
+                    // Splitting on '#' therefore yields an empty last element. A recorder with no
+                    // volume path is passed over.
+                    if (discRecorder.VolumePathNames.Length == 0) continue;
                     DevicesID.Add(discRecorder.VolumePathNames[0].ToString()
                            + "#" + discRecorder.ProductId
                            + "#" + uniqueRecorderId
@@ -180,6 +183,8 @@ namespace BurnMedia
 
         public static string[] GetDiscinfo(string deviceName)
         {
+            IMAPI2.Interop.MsftDiscFormat2Data Data = null;
+            IMAPI2.Interop.MsftFileSystemImage imgDisc = null;
             try
             {
                 // Result layout is [0] free bytes, [1] used bytes, [2] total bytes, [3] media type
@@ -188,16 +193,30 @@ namespace BurnMedia
                 // A drive letter that matches no recorder gives null here. The next use of it
                 // throws, and that lands in the catch blocks below.
                 IMAPI2.Interop.MsftDiscRecorder2 recorder2 = GetDiskObject(deviceName);
-                IMAPI2.Interop.MsftDiscFormat2Data Data = new imapi_DiscFormat2DataCls();
+                Data = new imapi_DiscFormat2DataCls();
                 // The recorder must be attached before CurrentPhysicalMediaType is read, since the
                 // format object reads the media through it.
                 Data.Recorder = recorder2;
                 IMAPI2.Interop.IMAPI_MEDIA_PHYSICAL_TYPE Discformat = Data.CurrentPhysicalMediaType;
 
-                IMAPI2.Interop.MsftFileSystemImage imgDisc = new imapi_FileSystemImagecls();
+                imgDisc = new imapi_FileSystemImagecls();
                 // The image is only used to read block counts and UDF settings for the current
-                // media type. No existing session is imported here, unlike GetSpeed.
+                // media type. As in GetSpeed, the sessions already on the disc are imported, so
+                // that used and free space count them; a failed import is logged and keeps the media
+                // defaults.
                 imgDisc.ChooseImageDefaultsForMediaType(Discformat);
+                if (!Data.MediaHeuristicallyBlank)
+                {
+                    try
+                    {
+                        imgDisc.MultisessionInterfaces = Data.MultisessionInterfaces;
+                        imgDisc.ImportFileSystem();
+                    }
+                    catch (Exception ex)
+                    {
+                        EnumCont.ologger.LogToFile("MediaDrive --- GetDiscinfo Ex.Message :" + ex.Message + "\nStack strace" + ex.StackTrace + "\n\t---\n", GenieLog.LogActionStatus.Failure, GenieLog.LogActionType.Exception);
+                    }
+                }
                 // Supported UDF revisions are only written to the log; they do not change the
                 // result.
                 foreach (object OneUdfVersion in imgDisc.UDFRevisionsSupported)
@@ -212,8 +231,8 @@ namespace BurnMedia
                 long UsedSpaceBytes = imgDisc.UsedBlocks * 2048L;
                 info[0] = FreeSpaceBytes.ToString();
                 info[1] = UsedSpaceBytes.ToString();
-                // Total is free plus used as seen by the image defaults for this media type, not a
-                // separately queried capacity.
+                // Total is free plus used as the image sees them, not a separately queried
+                // capacity.
                 info[2] = (FreeSpaceBytes + UsedSpaceBytes).ToString();
                 info[3] = sConvertDisckTypeToGBMEnum(Data.CurrentPhysicalMediaType);
                 return info;
@@ -229,6 +248,14 @@ namespace BurnMedia
                 EnumCont.ologger.LogToFile("MediaDrive --- GetDiscinfo Ex.Message :" + ex.Message + "\nStack strace" + ex.StackTrace + "\n\t---\n", GenieLog.LogActionStatus.Failure, GenieLog.LogActionType.Exception);
                 EnumCont.Errors.Add(EnumCont.ErrorType.MEDIA_DETECTION_ERROR);
                 return null;
+            }
+            finally
+            {
+                // As in GetSpeed, the format and image COM objects are released on every exit.
+                if (Data != null)
+                    Marshal.ReleaseComObject(Data);
+                if (imgDisc != null)
+                    Marshal.ReleaseComObject(imgDisc);
             }
         }
 
@@ -296,7 +323,7 @@ namespace BurnMedia
                     outGBM = "0x00000218";
                     break;
                 case IMAPI2.Interop.IMAPI_MEDIA_PHYSICAL_TYPE.IMAPI_MEDIA_TYPE_BDR:
-                    outGBM = "0x00000217 ";
+                    outGBM = "0x00000217";
                     break;
                 case IMAPI2.Interop.IMAPI_MEDIA_PHYSICAL_TYPE.IMAPI_MEDIA_TYPE_BDRE:
                     outGBM = "0x00000216";
@@ -328,9 +355,8 @@ namespace BurnMedia
                     discRecorder = new imapi_msftdiscrecorder2cls();
                     discRecorder.InitializeDiscRecorder(uniqueRecorderId);
                     // Recorders are matched on their first volume path only. A recorder with no
-                    // mounted volume makes the indexing throw, and the whole lookup fails through
-                    // the catch blocks.
-                    if (PathName == discRecorder.VolumePathNames[0].ToString())
+                    // mounted volume is passed over.
+                    if (discRecorder.VolumePathNames.Length > 0 && PathName == discRecorder.VolumePathNames[0].ToString())
                         return discRecorder;
                 }
                 // Reached when no recorder's first volume path equals PathName. This records the

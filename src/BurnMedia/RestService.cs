@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -24,11 +25,13 @@ namespace BurnMedia
             string pass = Convert.ToBase64String(Encoding.UTF8.GetBytes(password));
             var lastSynchTime = Properties.Settings.Default.lastSynchTime;
             var date = DateTime.Now.ToString("dd/MM/yyyy") + " 00:00:00";
-            if (String.Compare(date, lastSynchTime) < 0)
+            DateTime savedSynchTime;
+            if (DateTime.TryParseExact(lastSynchTime, "dd/MM/yyyy HH:mm:ss", null, DateTimeStyles.None, out savedSynchTime)
+                && savedSynchTime > DateTime.Today)
             {
                 date = lastSynchTime;
             }
-            var uri = new Uri(ServerUrl + "/login" + "?username=" + username + "&password=" + pass + "&lastSynchTime=" + date);
+            var uri = new Uri(ServerUrl + "/login" + "?username=" + Uri.EscapeDataString(username) + "&password=" + Uri.EscapeDataString(pass) + "&lastSynchTime=" + date);
             var response = await httpClient.GetAsync(uri);
             if (response.IsSuccessStatusCode)
             {
@@ -86,7 +89,7 @@ namespace BurnMedia
             {
                 filterParam = filters.ToJson();
             }
-            var uri = new Uri(ServerUrl + "/liststudy" + "?stationIds=" + stationIdParam + "&folderIds=" + folderIdParam + "&filters=" + filterParam + "&specialFilter=" + 0 + "&skip=" + skip + "&take=" + take + "&curUserId=" + curUserId + "&token=" + token);
+            var uri = new Uri(ServerUrl + "/liststudy" + "?stationIds=" + stationIdParam + "&folderIds=" + folderIdParam + "&filters=" + Uri.EscapeDataString(filterParam) + "&specialFilter=" + 0 + "&skip=" + skip + "&take=" + take + "&curUserId=" + curUserId + "&token=" + token);
             var response = await httpClient.GetAsync(uri);
             if (response.IsSuccessStatusCode)
             {

@@ -104,11 +104,12 @@ namespace BurnMedia
             {
                 return;
             }
-            // The running study stays in lstRequests until its thread ends. DoWork returns only
-            // after a successful download, unless a non-WebException ends the thread.
+            // The running study stays in lstRequests until its thread ends. It counts as
+            // downloaded only when DoWork left its file: a download that the server refused
+            // leaves none.
             if (curRunningStudy!=null)
             {
-                curRunningStudy.IsDownloaded = true;
+                curRunningStudy.IsDownloaded = File.Exists(SessionManager.GetInstance().CacheDicomPath + "\\" + curRunningStudy.Id + ".zip");
                 lstRequests.Remove(curRunningStudy);
                 
             }
@@ -140,8 +141,10 @@ namespace BurnMedia
 
             // Cutting the URL at "&token=" keeps the token out of the log.
             MainForm.log.Debug("Downloading File " + url.Substring(0, url.LastIndexOf("&token=")) + " to " + saveFile);
-            // Only WebException is retried, immediately and with no limit. Each attempt writes the
-            // same file.
+            // A WebException without an answer from the server (the network failed) is retried
+            // after a pause, with no limit. An error answer from the server (a missing study, an
+            // expired token) ends the download, since asking again gets the same answer. Each
+            // attempt writes the same file, and a failed one leaves none.
             while(true)
             {
                 try
@@ -154,6 +157,9 @@ namespace BurnMedia
                 {
                     MainForm.log.Debug("WebException when downloading: " + ex.Message);
                     MainForm.log.Debug(ex.StackTrace);
+                    if (ex.Status == WebExceptionStatus.ProtocolError)
+                        return;
+                    Thread.Sleep(5000);
                     continue;
                 }
                 break;

@@ -174,7 +174,7 @@ namespace BurnMedia
                     e.Message + "\nStack strace" + e.StackTrace + "\n\t---\n", LogActionStatus.Failure, LogActionType.RunningTime);
                 EnumCont.Errors.Add(EnumCont.ErrorType.DISC_WRITE_OBJECT_FAILURE);
             }
-            _diskWrite.setUpdateFunction(_AfterComplete);
+            _diskWrite?.setUpdateFunction(_AfterComplete);
 
         }
 

@@ -114,7 +114,7 @@ namespace BurnMedia
         public bool Format()
         {
             if (!inited)
-                return !inited;
+                return inited;
 
             _diskFormat.format(false);
 
@@ -160,8 +160,9 @@ namespace BurnMedia
 
         public void CancelFormat()
         {
-            // This needs a completed GetAttributes, since _diskFormat is assigned only there.
-            _diskFormat.vCancel();
+            // _diskFormat is assigned only by a completed GetAttributes; without it there is
+            // nothing to cancel.
+            _diskFormat?.vCancel();
         }
     }
 }

@@ -17,7 +17,7 @@ namespace BurnMedia
         public static void GetDrivers(string XMLPath)
         {
             XmlDocument input = new XmlDocument();
-            XmlDocument output = null;
+            XmlDocument output = new XmlDocument();
             try
             {
                 input.Load(XMLPath);

@@ -12,6 +12,7 @@ namespace BurnMedia.Tests
     public class BurnTests : StandInDrives
     {
         private readonly List<string> questions = new List<string>();
+        private readonly List<int> codes = new List<int>();
 
         private string Job(bool import, bool erase, params string[] items)
         {
@@ -25,22 +26,21 @@ namespace BurnMedia.Tests
         }
 
         /// <summary>
-        /// Runs the job and writes its output from the first completion code, as the program exits on it;
-        /// returns once the burn has reported <paramref name="calls"/> codes, so that nothing of it runs on.
+        /// Runs the job; each completion code rewrites its output, as the program's does. Returns
+        /// once the first code has come.
         /// </summary>
-        private XmlDocument Burn(string job, bool iso = false, DialogResult answer = DialogResult.OK, int calls = 1)
+        private XmlDocument Burn(string job, bool iso = false, DialogResult answer = DialogResult.OK)
         {
-            CountdownEvent done = new CountdownEvent(calls);
+            ManualResetEvent done = new ManualResetEvent(false);
             XMLDataBurner burner = null;
             burner = new XMLDataBurner(job, (percent, text) => { }, code =>
             {
-                if (done.CurrentCount == calls)
-                    burner.WriteXML(job, code);
-                if (!done.IsSet)
-                    done.Signal();
+                codes.Add(code);
+                burner.WriteXML(job, code);
+                done.Set();
             }, message => { questions.Add(message); return answer; }, iso);
             Assert.True(burner.burn());
-            Assert.True(done.Wait(30000));
+            Assert.True(done.WaitOne(30000));
             XmlDocument output = new XmlDocument();
             output.Load(job + ".output");
             return output;
@@ -103,6 +103,33 @@ namespace BurnMedia.Tests
 
             AssertSucceeded(Burn(job, true));
             Assert.Equal(image, File.ReadAllBytes(DiscE));
+
+            // An image that can't be opened fails the job, and the disc keeps what it holds.
+            string missing = WriteFile("missing.xml", "<main><DriveLetter>E</DriveLetter><item><source>" + Path.Combine(Folder, "none.iso") + "</source><destination>x</destination></item></main>");
+            Assert.Equal("0", Burn(missing, true).SelectSingleNode("main/DlgReturn").InnerText);
+            Assert.Equal(image, File.ReadAllBytes(DiscE));
+        }
+
+        /// <summary>
+        /// The drive is empty when the burn starts: the prompt asks for a disc, the user puts one in
+        /// and presses OK, and the burn goes on as if the disc had been there.
+        /// </summary>
+        [Fact]
+        public void DiscInsertedAtThePromptIsBurnt()
+        {
+            WriteDrives("none", "none");
+            new Thread(() =>
+            {
+                while (Application.OpenForms.Count == 0)
+                    Thread.Sleep(100);
+                Form prompt = Application.OpenForms[0];
+                WriteDrives("DVDPLUSR", "none");
+                prompt.Invoke(new MethodInvoker(prompt.Close));
+            }) { IsBackground = true }.Start();
+
+            AssertSucceeded(Burn(Job(false, false, WriteFile("a.txt", "a"), "a.txt")));
+            Assert.Equal(new Dictionary<string, string> { { "a.txt", "a" } }, Disc());
+            Assert.Equal(new[] { 0 }, codes);
         }
 
         [Fact]
@@ -124,8 +151,10 @@ namespace BurnMedia.Tests
             File.WriteAllBytes(DiscE, new byte[4096]);
             string job = Job(true, false, WriteFile("new.txt", "new"), "new.txt");
 
-            // Declining reports 9 twice and then the worker's -1.
-            XmlDocument declined = Burn(job, false, DialogResult.Cancel, 3);
+            // Declining reports code 9, once: any other code would come at once on the same worker.
+            XmlDocument declined = Burn(job, false, DialogResult.Cancel);
+            Thread.Sleep(1000);
+            Assert.Equal(new[] { 9 }, codes);
             Assert.Equal("9", declined.SelectSingleNode("main/Settings/ExtendedError").InnerText);
             Assert.Equal(new byte[4096], File.ReadAllBytes(DiscE));
 

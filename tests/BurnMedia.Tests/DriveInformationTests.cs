@@ -1,4 +1,5 @@
 using System.IO;
+using System.IO.Compression;
 using System.Xml;
 using Xunit;
 
@@ -37,6 +38,16 @@ namespace BurnMedia.Tests
             Assert.Equal("0", output.SelectSingleNode("main/item/UsedSize").InnerText);
             Assert.Equal("4700372992", output.SelectSingleNode("main/item/TotalSize").InnerText);
             Assert.Empty(EnumCont.Errors);
+
+            // A disc that holds a file of 5000 bytes: its three blocks count as used.
+            using (ZipArchive zip = ZipFile.Open(DiscE, ZipArchiveMode.Create))
+            using (StreamWriter file = new StreamWriter(zip.CreateEntry("a.txt").Open()))
+                file.Write(new string('a', 5000));
+            output = Run(XMLDriverInformation.GetdiscInfo, "E:\\");
+
+            Assert.Equal("6144", output.SelectSingleNode("main/item/UsedSize").InnerText);
+            Assert.Equal("4700366848", output.SelectSingleNode("main/item/FreeSize").InnerText);
+            Assert.Equal("4700372992", output.SelectSingleNode("main/item/TotalSize").InnerText);
         }
 
         [Fact]

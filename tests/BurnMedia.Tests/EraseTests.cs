@@ -87,6 +87,10 @@ namespace BurnMedia.Tests
             Assert.Equal("0", output.SelectSingleNode("main/DlgReturn").InnerText);
             Assert.Equal("-99", output.SelectSingleNode("main/Settings/ExtendedError").InnerText);
             Assert.Equal(new[] { EnumCont.ErrorType.FORMATING_ERROR }, EnumCont.Errors.ToArray());
+
+            // Settings that name no drive start no erase, and Format says so.
+            XMLDiscEraser unreadable = new XMLDiscEraser(WriteFile("nodrive.xml", "<main><settings/></main>"), (percent, text) => { }, code => { });
+            Assert.False(unreadable.Format());
         }
     }
 }

@@ -23,14 +23,17 @@ namespace BurnMedia.Tests
         }
 
         [Fact]
-        public void MissingInputFileEndsWithAnEmptyErrorList()
+        public void MissingInputFileEndsWithItsError()
         {
             string job = Path.Combine(Folder, "missing.xml");
 
-            Run("-b \"" + job + "\"");
+            foreach (string mode in new[] { "-b", "-iso", "-dinfo", "-gSpeed" })
+            {
+                Run(mode + " \"" + job + "\"");
 
-            Assert.Equal("<ListOfErrors />", File.ReadAllText(Path.Combine(ProgramFolder, "Errors.output.xml")));
-            Assert.False(File.Exists(job + ".output"));
+                Assert.Equal("<ListOfErrors><Error>INPUT_XML_FILE_ERROR</Error></ListOfErrors>", File.ReadAllText(Path.Combine(ProgramFolder, "Errors.output.xml")));
+                Assert.False(File.Exists(job + ".output"));
+            }
         }
 
         [Fact]
@@ -46,7 +49,7 @@ namespace BurnMedia.Tests
         }
 
         [Fact]
-        public void MissingArgumentIsLogged()
+        public void MissingArgumentOrUnknownModeIsRecorded()
         {
             string log = Path.Combine(ProgramFolder, "ErrorLog.txt");
             File.Delete(log);
@@ -54,7 +57,11 @@ namespace BurnMedia.Tests
             Run("-b");
 
             Assert.Contains("BurnMediacs --- checkArgs", File.ReadAllText(log));
-            Assert.False(File.Exists(Path.Combine(ProgramFolder, "Errors.output.xml")));
+            Assert.Equal("<ListOfErrors><Error>INVALID_SENT_ARGS</Error></ListOfErrors>", File.ReadAllText(Path.Combine(ProgramFolder, "Errors.output.xml")));
+
+            // An unknown mode is recorded the same way.
+            Run("-x \"" + Path.Combine(Folder, "job.xml") + "\"");
+            Assert.Equal("<ListOfErrors><Error>INVALID_SENT_ARGS</Error></ListOfErrors>", File.ReadAllText(Path.Combine(ProgramFolder, "Errors.output.xml")));
         }
     }
 }
