@@ -64,7 +64,9 @@ namespace BurnMedia
                 Dwrite.WriteXML(path, code);//erase the xml sent in args
                 // Cleared before Application.Exit so that FormClosing no longer cancels the close.
                 cancelClosing = false;
-                Application.Exit();
+                // Called on the worker thread: the exit is posted to the UI thread, which may still
+                // be in checkArgs ending the process itself for an error the burn just recorded.
+                BeginInvoke(new MethodInvoker(Application.Exit));
             },
             delegate(string sErrorMessage)
             {

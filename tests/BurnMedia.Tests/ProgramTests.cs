@@ -37,6 +37,22 @@ namespace BurnMedia.Tests
         }
 
         [Fact]
+        public void IsoJobWithoutItsImageEndsOnceReported()
+        {
+            string job = WriteFile("iso.xml", "<main><DriveLetter>E</DriveLetter><item><source>" + Path.Combine(Folder, "none.iso") + "</source><destination>x</destination></item></main>");
+
+            // The burn fails at once, often while the program is still starting; each run must
+            // then end, not linger after its report.
+            for (int run = 0; run < 8; run++)
+            {
+                Stopwatch watch = Stopwatch.StartNew();
+                Run("-iso \"" + job + "\"");
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(20));
+                Assert.Contains("<DlgReturn>0</DlgReturn>", File.ReadAllText(job + ".output"));
+            }
+        }
+
+        [Fact]
         public void UnreadableBurnJobEndsWithItsError()
         {
             string job = WriteFile("job.xml", "<main><settings><FinalizeDisc>false</FinalizeDisc><ImportSessions>false</ImportSessions>"
