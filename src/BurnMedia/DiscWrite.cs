@@ -48,39 +48,39 @@ namespace BurnMedia
         private bool AlwaysUseUDF = false;
         private bool IncludeJoliet = false;
         private bool Erase = false;
-        private char _DiveLetter = '\0';
+        private char _DriveLetter = '\0';
         private bool _bIsIso = false;
 
-        public List<string> skippdedFiles = new List<string>();
+        public List<string> skippedFiles = new List<string>();
 
         #region Constructor
         /// <summary>
-        /// Event handlers are attached here once, so repeated calls to runAsicWrite never subscribe
+        /// Event handlers are attached here once, so repeated calls to runAsyncWrite never subscribe
         /// them twice.
         /// </summary>
         public DiscWrite(bool CloseMedia, bool EjectMedia,
             string VolumeName,
             List<IMediaItem> FilesAndFolders,
             int WriteSpeed,
-            bool verefy, bool erase, bool alwaysUseUDF, bool includeJoliet, char DiveLetter,
+            bool verify, bool erase, bool alwaysUseUDF, bool includeJoliet, char DriveLetter,
             bool bImportMultiSessions, bool bIsIso = false)
         {
             Erase = erase;
             AlwaysUseUDF = alwaysUseUDF;
             IncludeJoliet = includeJoliet;
-            _DiveLetter = DiveLetter;
+            _DriveLetter = DriveLetter;
             _bIsIso = bIsIso;
-            _DiveLetter = DiveLetter;
+            _DriveLetter = DriveLetter;
             _WriteSpeed = WriteSpeed;
             _FilesAndFolders = FilesAndFolders;
             _VolumeName = VolumeName;
             // The drive letter becomes a root path, for example 'E' gives "E:\\".
-            _DiskName = (MsftDiscRecorder2Class)GetDiskObject(_DiveLetter + ":\\"); 
+            _DiskName = (MsftDiscRecorder2Class)GetDiskObject(_DriveLetter + ":\\"); 
             ImportSessions = bImportMultiSessions;
             _closeMedia = CloseMedia;
             _ejectMedia = EjectMedia;
-            // Verification is QUICK only when verefy is true; otherwise it stays NONE.
-            _verificationLevel = verefy ? IMAPI_BURN_VERIFICATION_LEVEL.IMAPI_BURN_VERIFICATION_QUICK : _verificationLevel;
+            // Verification is QUICK only when verify is true; otherwise it stays NONE.
+            _verificationLevel = verify ? IMAPI_BURN_VERIFICATION_LEVEL.IMAPI_BURN_VERIFICATION_QUICK : _verificationLevel;
             this.backgroundWorker.DoWork += new DoWorkEventHandler(runWrite);
             this.backgroundWorker.RunWorkerCompleted += backgroundBurnWorker_RunWorkerCompleted;
             this.backgroundWorker.ProgressChanged += backgroundBurnWorker_ProgressChanged;
@@ -88,7 +88,7 @@ namespace BurnMedia
         }
         #endregion
         /// <summary>
-        /// Clearing the flag here lets the next runAsicWrite start a new burn.
+        /// Clearing the flag here lets the next runAsyncWrite start a new burn.
         /// </summary>
         private void backgroundBurnWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -97,14 +97,14 @@ namespace BurnMedia
         /// <summary>
         /// Starts an optional erase, then the burn on the worker thread.
         /// </summary>
-        public void runAsicWrite()
+        public void runAsyncWrite()
         {
             if (Erase)
             {
                 try
                 {
                     // Erase is cleared before formatting so that the completion callback, which
-                    // calls runAsicWrite again, goes straight to burning instead of formatting
+                    // calls runAsyncWrite again, goes straight to burning instead of formatting
                     // once more.
                     Erase = false;
                     new DiscFormat(_DiskName, false, true, (x, y) => { UpdateFunction.Invoke(x, y); },
@@ -113,7 +113,7 @@ namespace BurnMedia
                             // Code 0 restarts this method to burn; any other code goes to
                             // AfterComplete and no burn runs.
                             if (code == 0)
-                                runAsicWrite();
+                                runAsyncWrite();
                             else
                                 AfterComplete.Invoke(code);
                         }).format(false);
@@ -125,7 +125,7 @@ namespace BurnMedia
                 {
                     // A format that throws is logged, and the burn then goes ahead without
                     // erasing.
-                    EnumCont.ologger.LogToFile("DiscWrite --- runAsicWrite Ex.Message :" + Ex.Message + "\nStack strace" + Ex.StackTrace + "\n\t---\n");
+                    EnumCont.ologger.LogToFile("DiscWrite --- runAsyncWrite Ex.Message :" + Ex.Message + "\nStack strace" + Ex.StackTrace + "\n\t---\n");
                     EnumCont.Errors.Add(EnumCont.ErrorType.FORMAT_BEFOR_BURN_EXCEPTION);
                 }
             }
@@ -144,7 +144,7 @@ namespace BurnMedia
             }
             catch (Exception Ex)
             {
-                EnumCont.ologger.LogToFile("DiscWrite --- runAsicWrite Ex.Message :" + Ex.Message + "\nStack strace" + Ex.StackTrace + "\n\t---\n");
+                EnumCont.ologger.LogToFile("DiscWrite --- runAsyncWrite Ex.Message :" + Ex.Message + "\nStack strace" + Ex.StackTrace + "\n\t---\n");
                 EnumCont.Errors.Add(EnumCont.ErrorType.DISC_INIT_ERROR);
             }
         }
@@ -374,21 +374,21 @@ namespace BurnMedia
                                     (code) =>
                                     {
                                         if (code == 0)
-                                            runAsicWrite();
+                                            runAsyncWrite();
                                         else
                                             AfterComplete.Invoke(code);
                                     }).vFormatWhileBurn();
                             }
                             catch (COMException Ex1)
                             {
-                                EnumCont.ologger.LogToFile("DiscWrite --- runAsicWrite COM Error CODE :" +
+                                EnumCont.ologger.LogToFile("DiscWrite --- runAsyncWrite COM Error CODE :" +
                                     Ex1.ErrorCode + " Ex.Message :" + Ex1.Message + "\nStack strace" + Ex1.StackTrace + "\n\t---\n");
                                 EnumCont.Errors.Add(EnumCont.ErrorType.FORMAT_BEFOR_BURN_EXCEPTION);
                                 MessageBox.Show(StringsResourccesFile.StringsResourccesFile.IDS_TITLE_INSERTCDDVD);
                             }
                             catch (Exception Ex1)
                             {
-                                EnumCont.ologger.LogToFile("DiscWrite --- runAsicWrite Ex.Message :" + Ex1.Message + "\nStack strace" + Ex1.StackTrace + "\n\t---\n");
+                                EnumCont.ologger.LogToFile("DiscWrite --- runAsyncWrite Ex.Message :" + Ex1.Message + "\nStack strace" + Ex1.StackTrace + "\n\t---\n");
                                 EnumCont.Errors.Add(EnumCont.ErrorType.FORMAT_BEFOR_BURN_EXCEPTION);
                             }
                         }
@@ -416,7 +416,7 @@ namespace BurnMedia
                         // Items that cannot be added are recorded by path, and the burn continues
                         // without them.
                         if(!item.AddToFileSystem(rootItem))
-                            skippdedFiles.Add(item.Path);
+                            skippedFiles.Add(item.Path);
                     }
                     else
                     {

@@ -7,16 +7,16 @@ namespace BurnMedia
         /// </summary>
         private System.ComponentModel.IContainer components = null;
 
-        private System.Windows.Forms.ProgressBar prgressErase;
+        private System.Windows.Forms.ProgressBar progressErase;
         private System.Windows.Forms.Label lblStatus;
-        private System.Windows.Forms.Label lblProgresStatus;
+        private System.Windows.Forms.Label lblProgressStatus;
         private System.Windows.Forms.GroupBox grbBoxOptions;
         private System.Windows.Forms.CheckBox cbEject;
         private System.Windows.Forms.Label lblFormatDesc;
         private System.Windows.Forms.Label lblQuickFormatDesc;
         private System.Windows.Forms.RadioButton rbtnFullFormat;
         private System.Windows.Forms.RadioButton rbtnQuickFormat;
-        private System.Windows.Forms.Label lblWraning;
+        private System.Windows.Forms.Label lblWarning;
         private System.Windows.Forms.Label lblSelectedDrive;
         private System.Windows.Forms.ComboBox comboDrives;
         private System.Windows.Forms.Button btnErase;
@@ -44,16 +44,16 @@ namespace BurnMedia
         /// </summary>
         private void InitializeComponent()
         {
-            this.prgressErase = new System.Windows.Forms.ProgressBar();
+            this.progressErase = new System.Windows.Forms.ProgressBar();
             this.lblStatus = new System.Windows.Forms.Label();
-            this.lblProgresStatus = new System.Windows.Forms.Label();
+            this.lblProgressStatus = new System.Windows.Forms.Label();
             this.grbBoxOptions = new System.Windows.Forms.GroupBox();
             this.cbEject = new System.Windows.Forms.CheckBox();
             this.lblFormatDesc = new System.Windows.Forms.Label();
             this.lblQuickFormatDesc = new System.Windows.Forms.Label();
             this.rbtnFullFormat = new System.Windows.Forms.RadioButton();
             this.rbtnQuickFormat = new System.Windows.Forms.RadioButton();
-            this.lblWraning = new System.Windows.Forms.Label();
+            this.lblWarning = new System.Windows.Forms.Label();
             this.lblSelectedDrive = new System.Windows.Forms.Label();
             this.comboDrives = new System.Windows.Forms.ComboBox();
             this.btnErase = new System.Windows.Forms.Button();
@@ -61,13 +61,13 @@ namespace BurnMedia
             this.grbBoxOptions.SuspendLayout();
             this.SuspendLayout();
             // 
-            // prgressErase
+            // progressErase
             // 
-            this.prgressErase.Location = new System.Drawing.Point(12, 225);
-            this.prgressErase.Name = "prgressErase";
-            this.prgressErase.Size = new System.Drawing.Size(363, 23);
-            this.prgressErase.Style = System.Windows.Forms.ProgressBarStyle.Continuous;
-            this.prgressErase.TabIndex = 2;
+            this.progressErase.Location = new System.Drawing.Point(12, 225);
+            this.progressErase.Name = "progressErase";
+            this.progressErase.Size = new System.Drawing.Size(363, 23);
+            this.progressErase.Style = System.Windows.Forms.ProgressBarStyle.Continuous;
+            this.progressErase.TabIndex = 2;
             // 
             // lblStatus
             // 
@@ -78,13 +78,13 @@ namespace BurnMedia
             this.lblStatus.TabIndex = 3;
             this.lblStatus.Text = StringsResourccesFile.StringsResourccesFile.IDS_STR_STATUS;
             // 
-            // lblProgresStatus
+            // lblProgressStatus
             // 
-            this.lblProgresStatus.AutoSize = true;
-            this.lblProgresStatus.Location = new System.Drawing.Point(63, 206);
-            this.lblProgresStatus.Name = "lblProgresStatus";
-            this.lblProgresStatus.Size = new System.Drawing.Size(0, 13);
-            this.lblProgresStatus.TabIndex = 4;
+            this.lblProgressStatus.AutoSize = true;
+            this.lblProgressStatus.Location = new System.Drawing.Point(63, 206);
+            this.lblProgressStatus.Name = "lblProgressStatus";
+            this.lblProgressStatus.Size = new System.Drawing.Size(0, 13);
+            this.lblProgressStatus.TabIndex = 4;
             // 
             // grbBoxOptions
             // 
@@ -150,14 +150,14 @@ namespace BurnMedia
             this.rbtnQuickFormat.Text = StringsResourccesFile.StringsResourccesFile.IDC_QUICKERASE;
             this.rbtnQuickFormat.UseVisualStyleBackColor = true;
             // 
-            // lblWraning
+            // lblWarning
             // 
-            this.lblWraning.AutoSize = true;
-            this.lblWraning.Location = new System.Drawing.Point(12, 9);
-            this.lblWraning.Name = "lblWraning";
-            this.lblWraning.Size = new System.Drawing.Size(290, 13);
-            this.lblWraning.TabIndex = 6;
-            this.lblWraning.Text = StringsResourccesFile.StringsResourccesFile.IDD_DLG_ERASECD_LTEXT_1;
+            this.lblWarning.AutoSize = true;
+            this.lblWarning.Location = new System.Drawing.Point(12, 9);
+            this.lblWarning.Name = "lblWarning";
+            this.lblWarning.Size = new System.Drawing.Size(290, 13);
+            this.lblWarning.TabIndex = 6;
+            this.lblWarning.Text = StringsResourccesFile.StringsResourccesFile.IDD_DLG_ERASECD_LTEXT_1;
             // 
             // lblSelectedDrive
             // 
@@ -206,11 +206,11 @@ namespace BurnMedia
             this.Controls.Add(this.btnErase);
             this.Controls.Add(this.comboDrives);
             this.Controls.Add(this.lblSelectedDrive);
-            this.Controls.Add(this.lblWraning);
+            this.Controls.Add(this.lblWarning);
             this.Controls.Add(this.grbBoxOptions);
-            this.Controls.Add(this.lblProgresStatus);
+            this.Controls.Add(this.lblProgressStatus);
             this.Controls.Add(this.lblStatus);
-            this.Controls.Add(this.prgressErase);
+            this.Controls.Add(this.progressErase);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;

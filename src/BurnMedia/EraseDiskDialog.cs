@@ -25,12 +25,12 @@ namespace BurnMedia
         {
             format = new XMLDiscEraser(path, delegate(int x, string y)
             {
-                prgressErase.Value = x;
-                lblProgresStatus.Text = y;
+                progressErase.Value = x;
+                lblProgressStatus.Text = y;
                 if (x == 100 || x == 0)
-                    prgressErase.Style = ProgressBarStyle.Marquee;
+                    progressErase.Style = ProgressBarStyle.Marquee;
                 else
-                    prgressErase.Style = ProgressBarStyle.Continuous;                
+                    progressErase.Style = ProgressBarStyle.Continuous;                
 
             },
             delegate(int code)
@@ -48,10 +48,10 @@ namespace BurnMedia
         }
         private void vHandleCompleteDialog(int nErrorCode)
         {
-            prgressErase.Style = ProgressBarStyle.Continuous;
-            prgressErase.Value = 0;
-            prgressErase.MarqueeAnimationSpeed = 0; 
-            lblProgresStatus.Text = string.Empty;
+            progressErase.Style = ProgressBarStyle.Continuous;
+            progressErase.Value = 0;
+            progressErase.MarqueeAnimationSpeed = 0; 
+            lblProgressStatus.Text = string.Empty;
             // Any code but -99 shows the completion dialog. With -99 the status shows the
             // insert-disc prompt and Erase is re-enabled.
             if (nErrorCode != -99)
@@ -66,17 +66,17 @@ namespace BurnMedia
                 {
                     format = null;
                     formatComplete.Hide();
-                    prgressErase.Value = 0;
-                    lblProgresStatus.Text = string.Empty;
+                    progressErase.Value = 0;
+                    lblProgressStatus.Text = string.Empty;
                     btnErase.Enabled = true;
                 }
                 formatComplete.Dispose();
             }
             else
             {
-                lblProgresStatus.Text = StringsResourccesFile.StringsResourccesFile.IDS_TITLE_INSERTCDDVD;
+                lblProgressStatus.Text = StringsResourccesFile.StringsResourccesFile.IDS_TITLE_INSERTCDDVD;
                 format = null;
-                prgressErase.Value = 0;
+                progressErase.Value = 0;
                 btnErase.Enabled = true;
             }
             bIsFormatStarted = false;
@@ -125,7 +125,7 @@ namespace BurnMedia
         private void btnErase_Click(object sender, EventArgs e)
         {
             bIsFormatStarted = true;
-            lblProgresStatus.Text = string.Empty;
+            lblProgressStatus.Text = string.Empty;
             btnErase.Enabled = false;
             string sDriveLetter = sArrDrivesLetters[comboDrives.SelectedIndex];
             bool bEjectDrive = cbEject.Checked;

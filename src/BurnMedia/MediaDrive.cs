@@ -234,7 +234,7 @@ namespace BurnMedia
                 // Total is free plus used as the image sees them, not a separately queried
                 // capacity.
                 info[2] = (FreeSpaceBytes + UsedSpaceBytes).ToString();
-                info[3] = sConvertDisckTypeToGBMEnum(Data.CurrentPhysicalMediaType);
+                info[3] = sConvertDiscTypeToGBMEnum(Data.CurrentPhysicalMediaType);
                 return info;
             }
             catch (COMException exObj)  // Process errors communicating with the device.
@@ -263,7 +263,7 @@ namespace BurnMedia
         /// Maps the IMAPI media type to the code string placed in GetDiscinfo's result. Several DVD
         /// and HD DVD variants share one code, and unknown or unlisted types give "0".
         /// </summary>
-        private static string sConvertDisckTypeToGBMEnum(IMAPI2.Interop.IMAPI_MEDIA_PHYSICAL_TYPE enumInputType)
+        private static string sConvertDiscTypeToGBMEnum(IMAPI2.Interop.IMAPI_MEDIA_PHYSICAL_TYPE enumInputType)
         {
             string outGBM = string.Empty;
             switch (enumInputType)

@@ -192,7 +192,7 @@ namespace BurnMedia
             {
                 _diskWrite.setUpdateFunction(_updateFunction);
                 _diskWrite.setErrorMessageFunction(_ShowErrorFunction);
-                _diskWrite.runAsicWrite();
+                _diskWrite.runAsyncWrite();
                 return true;
             }
         }
@@ -211,12 +211,12 @@ namespace BurnMedia
             returnNode.InnerText = (errorCode != 0 ? 0 : 1).ToString();
             XmlElement extendedErrorNode = outputXmlDoc.CreateElement("ExtendedError");
             extendedErrorNode.InnerText = errorCode.ToString();
-            XmlElement setingsNode = outputXmlDoc.CreateElement("Settings");
+            XmlElement settingsNode = outputXmlDoc.CreateElement("Settings");
             XmlElement ejectAfterNode = outputXmlDoc.CreateElement("EjectAfterErase");
             XmlElement skippedFilesNode = outputXmlDoc.CreateElement("SkippedFiles");
             // _diskWrite is null when parsing failed before DiscWrite was built.
             if (_diskWrite != null)
-                _skippedFiles.AddRange(_diskWrite.skippdedFiles);
+                _skippedFiles.AddRange(_diskWrite.skippedFiles);
             foreach(string file in _skippedFiles)
             {
                 XmlElement tempFileNode = outputXmlDoc.CreateElement("File");
@@ -227,8 +227,8 @@ namespace BurnMedia
             // The resulting layout is main/DlgReturn, main/Settings/ExtendedError and
             // main/SkippedFiles/File.
             mainNode.AppendChild(returnNode);
-            setingsNode.AppendChild(extendedErrorNode);
-            mainNode.AppendChild(setingsNode);
+            settingsNode.AppendChild(extendedErrorNode);
+            mainNode.AppendChild(settingsNode);
             mainNode.AppendChild(skippedFilesNode);
             outputXmlDoc.AppendChild(mainNode);
 

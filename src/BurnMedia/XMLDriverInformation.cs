@@ -39,8 +39,8 @@ namespace BurnMedia
 
                 output.AppendChild(xmlMain);
 
-                string[] avatebleDrives = MediaDrive.InitGetAvailableDevices();
-                foreach (string device in avatebleDrives)
+                string[] availableDrives = MediaDrive.InitGetAvailableDevices();
+                foreach (string device in availableDrives)
                 {
                     // This is an exact, case-sensitive match. If no device matches, the file holds
                     // an empty main element.
@@ -85,13 +85,13 @@ namespace BurnMedia
             XmlDocument output = null;
             try
             {
-                string[] avatebleDrives = MediaDrive.InitGetDevicesinfo();
+                string[] availableDrives = MediaDrive.InitGetDevicesinfo();
 
                 output = new XmlDocument();
                 XmlElement xmlMain = output.CreateElement("main");
                 output.AppendChild(xmlMain);
                 int count = 0;
-                foreach (string device in avatebleDrives)
+                foreach (string device in availableDrives)
                 {
                     XmlElement xmlroot = output.CreateElement("item");
                     // Each entry must hold at least one '#' and a non-empty first part, or the
