@@ -13,7 +13,7 @@ namespace BurnMedia
     /// </summary>
     class DiscFormat : MediaDrive
     {
-        MsftDiscRecorder2Class _DiskName;
+        MsftDiscRecorder2Class _DiscRecorder;
 
         private bool eject = false;
         private bool quickFormat = false;
@@ -23,12 +23,12 @@ namespace BurnMedia
         /// </summary>
         AutoResetEvent CompleteEvent = new AutoResetEvent(false);
 
-        public DiscFormat(MsftDiscRecorder2Class DiskName, bool eject, bool quickFormat,
+        public DiscFormat(MsftDiscRecorder2Class DiscRecorder, bool eject, bool quickFormat,
                                 UpdateProgress  updateFunction, AfterBurnComplete afterCompleteFunction)
         {
             this.AfterComplete = afterCompleteFunction;
             this.UpdateFunction = updateFunction;
-            _DiskName = DiskName;
+            _DiscRecorder = DiscRecorder;
             this.eject = eject;
             this.quickFormat = quickFormat;
             // Handlers are attached once per instance. Calling format again while the worker is
@@ -47,7 +47,7 @@ namespace BurnMedia
         {
             try
             {
-                IDiscRecorder2 discRecorder = _DiskName as IDiscRecorder2;
+                IDiscRecorder2 discRecorder = _DiscRecorder as IDiscRecorder2;
                 // The worker receives only the recorder ID string and opens its own recorder
                 // object from it.
                 backgroundWorker.RunWorkerAsync(discRecorder.ActiveDiscRecorder);
@@ -70,7 +70,7 @@ namespace BurnMedia
         /// </summary>
         public void vFormatWhileBurn()
         {
-            IDiscRecorder2 discRecorder = _DiskName as IDiscRecorder2;
+            IDiscRecorder2 discRecorder = _DiscRecorder as IDiscRecorder2;
             MsftDiscRecorder2 discRecorder2 = null;
             MsftDiscFormat2Erase discFormatErase = null;
 

@@ -17,7 +17,7 @@ namespace BurnMedia
     {
         private int _WriteSpeed = 200;
         private List<IMediaItem> _FilesAndFolders = new List<IMediaItem>();
-        public IMAPI2.Interop.MsftDiscRecorder2Class _DiskName;
+        public IMAPI2.Interop.MsftDiscRecorder2Class _DiscRecorder;
         public string _VolumeName;
         private IMAPI_BURN_VERIFICATION_LEVEL _verificationLevel
             = IMAPI_BURN_VERIFICATION_LEVEL.IMAPI_BURN_VERIFICATION_NONE;
@@ -75,7 +75,7 @@ namespace BurnMedia
             _FilesAndFolders = FilesAndFolders;
             _VolumeName = VolumeName;
             // The drive letter becomes a root path, for example 'E' gives "E:\\".
-            _DiskName = (MsftDiscRecorder2Class)GetDiskObject(_DriveLetter + ":\\"); 
+            _DiscRecorder = (MsftDiscRecorder2Class)GetDiskObject(_DriveLetter + ":\\"); 
             ImportSessions = bImportMultiSessions;
             _closeMedia = CloseMedia;
             _ejectMedia = EjectMedia;
@@ -107,7 +107,7 @@ namespace BurnMedia
                     // calls runAsyncWrite again, goes straight to burning instead of formatting
                     // once more.
                     Erase = false;
-                    new DiscFormat(_DiskName, false, true, (x, y) => { UpdateFunction.Invoke(x, y); },
+                    new DiscFormat(_DiscRecorder, false, true, (x, y) => { UpdateFunction.Invoke(x, y); },
                         (code) =>
                         {
                             // Code 0 restarts this method to burn; any other code goes to
@@ -134,7 +134,7 @@ namespace BurnMedia
             if (_isBurning) { return; }
             try
             {
-                IDiscRecorder2 myDiscID = (IDiscRecorder2)_DiskName;
+                IDiscRecorder2 myDiscID = (IDiscRecorder2)_DiscRecorder;
                 // Only the recorder id crosses to the worker; the worker builds its own recorder
                 // object from it.
                 _burnData.uniqueRecorderId = myDiscID.ActiveDiscRecorder;
@@ -370,7 +370,7 @@ namespace BurnMedia
                             {
                                 _isBurning = false;
                                 Erase = false;
-                                new DiscFormat(_DiskName, false, true, (x, y) => { UpdateFunction.Invoke(x, y); },
+                                new DiscFormat(_DiscRecorder, false, true, (x, y) => { UpdateFunction.Invoke(x, y); },
                                     (code) =>
                                     {
                                         if (code == 0)

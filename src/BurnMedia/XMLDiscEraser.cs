@@ -19,7 +19,7 @@ namespace BurnMedia
 
         public bool _QuickFormat;
         public bool _ejectMedia;
-        public MsftDiscRecorder2Class _DiskName;
+        public MsftDiscRecorder2Class _DiscRecorder;
 
         MediaDrive.UpdateProgress _updateFunction = null;
         MediaDrive.AfterBurnComplete _AfterComplete;
@@ -94,14 +94,14 @@ namespace BurnMedia
             else
                 _ejectMedia = false;
 
-            _DiskName = new MsftDiscRecorder2Class();
+            _DiscRecorder = new MsftDiscRecorder2Class();
             // Only the first character is used, so "E" or "E:\" both become "E:\". A missing tag
             // or empty text throws, and the constructor records that as INVALID_XML_DATA_FILE.
             char c = _xmlDoc.GetElementsByTagName("DriveLetter")[0].InnerText.ToCharArray()[0];
-            _DiskName = (MsftDiscRecorder2Class)MediaDrive.GetDiskObject(c + ":\\");
+            _DiscRecorder = (MsftDiscRecorder2Class)MediaDrive.GetDiskObject(c + ":\\");
 
 
-            _diskFormat = new DiscFormat(_DiskName, _ejectMedia, _QuickFormat, _updateFunction, _AfterComplete);
+            _diskFormat = new DiscFormat(_DiscRecorder, _ejectMedia, _QuickFormat, _updateFunction, _AfterComplete);
 
 
 
