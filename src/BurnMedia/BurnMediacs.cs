@@ -75,12 +75,7 @@ namespace BurnMedia
                 bIsIso
             );
 
-            if (Dwrite.burn())
-                return true;
-            else
-            {                
-                return false;
-            }
+            return Dwrite.burn();
         }
         // delegate function
         private DialogResult vHandleErrorMessage(string sErrorMessage)
@@ -95,7 +90,7 @@ namespace BurnMedia
         // delegated called function
         private DialogResult vShowMessageBox(string sMessage)
         {
-            return (DialogResult)MessageBox.Show(sMessage, StringsResourccesFile.StringsResourccesFile.IDD_DLG_ERASECD_CAPTION, MessageBoxButtons.OKCancel);            
+            return MessageBox.Show(sMessage, StringsResourccesFile.StringsResourccesFile.IDD_DLG_ERASECD_CAPTION, MessageBoxButtons.OKCancel);            
         }
 
         public Boolean Erase(string path)
@@ -118,14 +113,7 @@ namespace BurnMedia
                 Application.Exit();
             }
             );
-            if (format.Format())
-            {
-                return true;
-            }
-            else
-            {
-                return false;
-            }
+            return format.Format();
         }
 
         public void BurnMediacs_FormClosing(object sender, FormClosingEventArgs e)

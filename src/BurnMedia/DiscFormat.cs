@@ -47,10 +47,9 @@ namespace BurnMedia
         {
             try
             {
-                IDiscRecorder2 discRecorder = _DiscRecorder as IDiscRecorder2;
                 // The worker receives only the recorder ID string and opens its own recorder
                 // object from it.
-                backgroundWorker.RunWorkerAsync(discRecorder.ActiveDiscRecorder);
+                backgroundWorker.RunWorkerAsync(_DiscRecorder.ActiveDiscRecorder);
                 // Do not wait from a Windows Forms UI thread: RunWorkerCompleted is raised there
                 // and cannot run while that thread is blocked.
                 if (bWaitForComplete)
@@ -70,14 +69,13 @@ namespace BurnMedia
         /// </summary>
         public void vFormatWhileBurn()
         {
-            IDiscRecorder2 discRecorder = _DiscRecorder as IDiscRecorder2;
             MsftDiscRecorder2 discRecorder2 = null;
             MsftDiscFormat2Erase discFormatErase = null;
 
             try
             {
                 discRecorder2 = new MsftDiscRecorder2Class();
-                string disk = discRecorder.ActiveDiscRecorder;
+                string disk = _DiscRecorder.ActiveDiscRecorder;
                 discRecorder2.InitializeDiscRecorder(disk);
 
                 discFormatErase = new MsftDiscFormat2EraseClass

@@ -70,7 +70,6 @@ namespace BurnMedia
             IncludeJoliet = includeJoliet;
             _DriveLetter = DriveLetter;
             _bIsIso = bIsIso;
-            _DriveLetter = DriveLetter;
             _WriteSpeed = WriteSpeed;
             _FilesAndFolders = FilesAndFolders;
             _VolumeName = VolumeName;
@@ -134,10 +133,9 @@ namespace BurnMedia
             if (_isBurning) { return; }
             try
             {
-                IDiscRecorder2 myDiscID = (IDiscRecorder2)_DiscRecorder;
                 // Only the recorder id crosses to the worker; the worker builds its own recorder
                 // object from it.
-                _burnData.uniqueRecorderId = myDiscID.ActiveDiscRecorder;
+                _burnData.uniqueRecorderId = _DiscRecorder.ActiveDiscRecorder;
                 backgroundWorker.RunWorkerAsync(_burnData);
                 // Set only after RunWorkerAsync succeeds, so a failed start leaves the guard open.
                 _isBurning = true;
@@ -164,15 +162,15 @@ namespace BurnMedia
                 {
                     // Create and initialize the IDiscRecorder2
                     discRecorder = new MsftDiscRecorder2();
-                    BurnData burnData = _burnData;
-                    discRecorder.InitializeDiscRecorder(burnData.uniqueRecorderId);
+                    discRecorder.InitializeDiscRecorder(_burnData.uniqueRecorderId);
 
                     // Create and initialize the IDiscFormat2Data
-                    MsftDiscFormat2Data discFormatData2 = (MsftDiscFormat2Data)(new MsftDiscFormat2DataClass());
-                    discFormatData2.Recorder = discRecorder;
-                    discFormatData2.ClientName = ClientName;
-                    discFormatData2.ForceMediaToBeClosed = false;
-                    discFormatData = discFormatData2;
+                    discFormatData = new MsftDiscFormat2DataClass
+                    {
+                        Recorder = discRecorder,
+                        ClientName = ClientName,
+                        ForceMediaToBeClosed = false
+                    };
 
                     // Set the speed of the drive
                     try
@@ -209,7 +207,7 @@ namespace BurnMedia
                     catch (Exception) { }
 
                     // Create the file system
-                    MsftFileSystemImage fileSystemImage = (MsftFileSystemImage)(new MsftFileSystemImageClass());
+                    MsftFileSystemImage fileSystemImage = new MsftFileSystemImageClass();
                     fileSystemImage.ChooseImageDefaults(discRecorder);
                     foreach(var supportedUDFVer in fileSystemImage.UDFRevisionsSupported)
                     {
@@ -341,7 +339,7 @@ namespace BurnMedia
             MsftFileSystemImage fileSystemImage = null;
             try
             {
-                fileSystemImage = (MsftFileSystemImage)(new MsftFileSystemImageClass());
+                fileSystemImage = new MsftFileSystemImageClass();
                 fileSystemImage.ChooseImageDefaults(discRecorder);
                 // Overrides the file systems picked by ChooseImageDefaults with UDF only.
                 fileSystemImage.FileSystemsToCreate = FsiFileSystems.FsiFileSystemUDF;

@@ -392,7 +392,6 @@ namespace BurnMedia
             if (recorder2 != null)
             {
                 int Xspeed = 0;
-                Xspeed = 0;
                 try
                 {
                     Data = new imapi_DiscFormat2DataCls();

@@ -105,10 +105,10 @@ namespace BurnMedia
             {
                 // A flag is true only when its text is "true" in any letter case. Any other text,
                 // including empty, gives false.
-                bFinalize = _xmlDoc.GetElementsByTagName("FinalizeDisc")[0].InnerText.ToLower() == "true" ? true : false;
-                bIsImport = _xmlDoc.GetElementsByTagName("ImportSessions")[0].InnerText.ToLower() == "true" ? true : false;
-                bIsUdf = _xmlDoc.GetElementsByTagName("AlwaysUseUDF")[0].InnerText.ToLower() == "true" ? true : false;
-                bIsIncludeJoliet = _xmlDoc.GetElementsByTagName("IncludeJoliet")[0].InnerText.ToLower() == "true" ? true : false;
+                bFinalize = _xmlDoc.GetElementsByTagName("FinalizeDisc")[0].InnerText.ToLower() == "true";
+                bIsImport = _xmlDoc.GetElementsByTagName("ImportSessions")[0].InnerText.ToLower() == "true";
+                bIsUdf = _xmlDoc.GetElementsByTagName("AlwaysUseUDF")[0].InnerText.ToLower() == "true";
+                bIsIncludeJoliet = _xmlDoc.GetElementsByTagName("IncludeJoliet")[0].InnerText.ToLower() == "true";
                 string strSpeed = _xmlDoc.GetElementsByTagName("Speed_kbs")[0].InnerText;
                 // Accepts "8X" or "8": both give 8. Only an uppercase X is stripped, and any other
                 // non-numeric text throws FormatException.
@@ -122,12 +122,12 @@ namespace BurnMedia
                     speed = -1;
                 EnumCont.ologger.LogToFile("XMLDataBurner --- GetAttributes Current Speed Set : " + speed, LogActionStatus.Failure, LogActionType.RunningTime);
 
-                bIsEraseEnable = _xmlDoc.GetElementsByTagName("Erase")[0].InnerText.ToLower() == "true" ? true : false;
+                bIsEraseEnable = _xmlDoc.GetElementsByTagName("Erase")[0].InnerText.ToLower() == "true";
                 // Only the first character is used, so "E:" gives 'E'. Empty text throws.
                 driveLetter = _xmlDoc.GetElementsByTagName("DriveLetter")[0].InnerText.ToCharArray()[0];
-                bIsEject = _xmlDoc.GetElementsByTagName("Eject")[0].InnerText.ToLower() == "true" ? true : false;
+                bIsEject = _xmlDoc.GetElementsByTagName("Eject")[0].InnerText.ToLower() == "true";
                 discLabel = _xmlDoc.GetElementsByTagName("DiscLabel")[0].InnerText;
-                bVerify = _xmlDoc.GetElementsByTagName("Verify")[0].InnerText.ToLower() == "true" ? true : false;
+                bVerify = _xmlDoc.GetElementsByTagName("Verify")[0].InnerText.ToLower() == "true";
             }
             else
             {

@@ -71,7 +71,7 @@ namespace BurnMedia
 
             // Only the presence of a settings element is checked. The option tags below are
             // searched across the whole document, and the first match wins.
-            XmlNode node = (XmlNode)(_xmlDoc.GetElementsByTagName("settings")[0]);
+            XmlNode node = _xmlDoc.GetElementsByTagName("settings")[0];
 
             if (node == null)
                 return;
@@ -83,14 +83,14 @@ namespace BurnMedia
 
             temp = _xmlDoc.GetElementsByTagName("QuickFormat");
             if (temp != null && temp.Count != 0)
-                _QuickFormat = temp[0].InnerText.ToLower() == "true" ? true : false;
+                _QuickFormat = temp[0].InnerText.ToLower() == "true";
             else
                 _QuickFormat = false;
 
 
             temp = _xmlDoc.GetElementsByTagName("ejectMedia");
             if (temp != null && temp.Count != 0)
-                _ejectMedia = temp[0].InnerText.ToLower() == "true" ? true : false;
+                _ejectMedia = temp[0].InnerText.ToLower() == "true";
             else
                 _ejectMedia = false;
 

@@ -34,7 +34,6 @@ namespace BurnMedia
                 // Only the first DriveLetter element counts. If there is none, the exception lands
                 // in the catch below as INVALID_XML_DATA_FILE.
                 string drive = input.GetElementsByTagName("DriveLetter")[0].InnerText;
-                output = new XmlDocument();
                 XmlElement xmlMain = output.CreateElement("main");
 
                 output.AppendChild(xmlMain);

@@ -46,7 +46,7 @@ namespace IMAPI2.Interop
             {
                 lock (this)
                 {
-                    DFileSystemImageImport_SinkHelper eventSink = new DFileSystemImageImport_SinkHelper((DFileSystemImageImport_EventHandler)value);
+                    DFileSystemImageImport_SinkHelper eventSink = new DFileSystemImageImport_SinkHelper(value);
 
                     int cookie;
 

@@ -46,7 +46,7 @@ namespace IMAPI2.Interop
             {
                 lock (this)
                 {
-                    DWriteEngine2_SinkHelper eventSink = new DWriteEngine2_SinkHelper((DWriteEngine2_EventHandler)value);
+                    DWriteEngine2_SinkHelper eventSink = new DWriteEngine2_SinkHelper(value);
 
                     int cookie;
 
