@@ -232,10 +232,11 @@ namespace BurnMedia
                         EnumCont.Errors.Add(EnumCont.ErrorType.MULTI_SESSION_INIT_ERROR);
                     }
                     IStream dataStream;
-                    // On failure, code 9 is the result that the finally block below reports.
+                    // On failure, MULTI_SESSION_ERROR is the result that the finally block below
+                    // reports.
                     if(!CreateMediaFileSystem(discRecorder, multisessionInterfaces, out dataStream))
                     {
-                        e.Result = 9;
+                        e.Result = (int)EnumCont.ErrorType.MULTI_SESSION_ERROR;
                         EnumCont.Errors.Add(EnumCont.ErrorType.MULTI_SESSION_ERROR);
                         return;
                     }
@@ -393,7 +394,7 @@ namespace BurnMedia
                         else
                         {
                             // Declining abandons this burn: no stream is returned, and runWrite
-                            // reports code 9.
+                            // reports MULTI_SESSION_ERROR.
                             EnumCont.Errors.Add(EnumCont.ErrorType.MULTI_SESSION_ERROR);
                             dataStream = null;
                             return false;
